@@ -13,6 +13,10 @@ while ((line = System.Console.ReadLine()) != null) {
 	string[] word = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 	if (word.Length == 0) continue;
 	System.Console.WriteLine("> " + line);
+	if (Player.Ragdoll() == null && (word[0] == "throw" || word[0] == "car" || word[0] == "restart")) {
+		System.Console.WriteLine("no ragdoll yet: play first");
+		continue;
+	}
 	float Number(int i, float otherwise) => word.Length <= i ? otherwise : float.Parse(word[i], CultureInfo.InvariantCulture);
 	try {
 		switch (word[0]) {
@@ -64,10 +68,6 @@ public static class Player {
 	/// <summary>Throws an object of the layer from in front of the ragdoll, to hit it at the speed.</summary>
 	public static void Throw(int layer, float speed) {
 		GameObject hips = Ragdoll();
-		if (hips == null) {
-			System.Console.WriteLine("no ragdoll yet: play first");
-			return;
-		}
 		Vector3 dir = (hips.transform.position - Camera().transform.position).normalized;
 		GameObject thrown = new GameObject("thrown") { layer = layer };
 		// Far enough that it meets the body in its second frame, when its speed can be measured.
@@ -81,10 +81,6 @@ public static class Player {
 	/// <summary>Sends the car at the ragdoll from 20 units away, with the Teleport trigger 20 units past it.</summary>
 	public static void Car() {
 		GameObject hips = Ragdoll();
-		if (hips == null) {
-			System.Console.WriteLine("no ragdoll yet: play first");
-			return;
-		}
 		GameObject car = GameObject.Find("car");
 		car.transform.position = hips.transform.position - Vector3.right * 20;
 		car.transform.rotation = Quaternion.LookRotation(Vector3.right);

@@ -78,7 +78,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 		internal Component Copy() => (Component)MemberwiseClone();
 	}
 
