@@ -46,7 +46,7 @@ public class SpewBlood : MonoBehaviour {
 	private List<BodyParts> body;
 	private float removeTime;
 	public GameObject bonusText;
-	private GameObject bloodTrail;
+	private List<GameObject> bloodTrails = new List<GameObject>();
 	private Vector3 oldpos;
 	private Vector3 newpos;
 	private Vector3 media;
@@ -104,9 +104,12 @@ public class SpewBlood : MonoBehaviour {
 		veloTreshold = veloTreshOrig;
 		sTouch.Initialize ();
 		FillBodyList ();
-		if (bloodTrail) {
-				Destroy (bloodTrail);
+		for (int i = 0; i < bloodTrails.Count; i++) {
+			if (bloodTrails[i]) {
+				Destroy (bloodTrails[i]);
+			}
 		}
+		bloodTrails.Clear ();
 		ActivateColliders ();
 		// Putting back the original mesh undoes the upper-half swap done by the axe split.
 		swapMesh.sharedMesh = origMesh.sharedMesh;
@@ -182,12 +185,13 @@ public class SpewBlood : MonoBehaviour {
 
 				GameObject part = Mutilator.Instance.Mutilate (bodyPart, nolHand, norHand, nolLeg, norLeg, 0, Vector3.zero, velo);
 				Instantiate(bloods[4],trans.position,Quaternion.identity);
-				// One blood effect rides the severed part, while bloodTrail follows the body and
-				// is removed by ResetModel.
+				// One blood effect rides the severed part, while each blood trail follows the body
+				// until ResetModel removes it.
 				GameObject blood = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
 				blood.transform.parent = part.transform.GetChild (0).GetChild (0);
-				bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
+				GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
 				bloodTrail.transform.parent = trans;
+				bloodTrails.Add (bloodTrail);
 			}
 
 			
@@ -240,8 +244,9 @@ public class SpewBlood : MonoBehaviour {
 						rbodies[i].velocity = GetComponent<Rigidbody>().velocity;
 					}
 					Instantiate(bloods[4],trans.position,Quaternion.identity);
-					bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
+					GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
 					bloodTrail.transform.parent = trans;
+					bloodTrails.Add (bloodTrail);
 					GameObject blood = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
 					blood.transform.parent = go.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0);
 				}else{ 

@@ -191,7 +191,7 @@ public class cameraCNTRL : MonoBehaviour {
 		canRotCam = false;
 		sTouch.canRotate = false;
 		ragdolled = false;
-		_transform.position = startPos;
+		_transform.position = restartPos;
 		_transform.rotation = Quaternion.Euler(startLook);
 		Camera.main.GetComponent<cameraCNTRL>().bomberOn = false;
 	}

@@ -139,6 +139,8 @@ public class GameTests {
 		Assert.Same(Mutilator.Instance.meshes[15], Spew.swapMesh.sharedMesh);
 		Assert.Equal(3 * 1.6f, Spew.veloTreshold, 0.01);
 		Assert.Contains("ACHIEVEMENT_ID_ALL_LIMBS", Social.progress.Keys);
+		Player.UI().GetComponent<UIStuff>().Restart();
+		Assert.DoesNotContain(Spew.gameObject.GetComponentsInChildren<Transform>(), t => t.gameObject.name == "bloodTrail");
 	}
 
 	[Fact]
@@ -189,7 +191,7 @@ public class GameTests {
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(Cam.models[0].transform.eulerAngles.y, Cam.camParent.eulerAngles.y, 0.1);
 		Assert.True(Cam.models[0].GetComponent<ToRagdoll>().allowFire);
-		Assert.Equal(GameObject.Find("CAMSTART").transform.position, Cam.transform.position);
+		Assert.Equal(GameObject.Find("RESTART").transform.position, Cam.transform.position);
 		Assert.False(Cam.ragdolled);
 	}
 
