@@ -187,9 +187,9 @@ public class SpewBlood : MonoBehaviour {
 				Instantiate(bloods[4],trans.position,Quaternion.identity);
 				// One blood effect rides the severed part, while each blood trail follows the body
 				// until ResetModel removes it.
-				GameObject blood = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
+				GameObject blood = Instantiate(bloods[5],trans.position,Quaternion.identity);
 				blood.transform.parent = part.transform.GetChild (0).GetChild (0);
-				GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
+				GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity);
 				bloodTrail.transform.parent = trans;
 				bloodTrails.Add (bloodTrail);
 			}
@@ -234,7 +234,7 @@ public class SpewBlood : MonoBehaviour {
 					colliders[1].enabled = false;
 					colliders[2].enabled = false;
 					colliders[3].enabled = false;
-					GameObject go = Instantiate(lowerPart,trans.position , trans.rotation) as GameObject;
+					GameObject go = Instantiate(lowerPart,trans.position , trans.rotation);
 					
 					Rigidbody[] rbodies = go.GetComponentsInChildren<Rigidbody>();
 					
@@ -244,10 +244,10 @@ public class SpewBlood : MonoBehaviour {
 						rbodies[i].velocity = GetComponent<Rigidbody>().velocity;
 					}
 					Instantiate(bloods[4],trans.position,Quaternion.identity);
-					GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
+					GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity);
 					bloodTrail.transform.parent = trans;
 					bloodTrails.Add (bloodTrail);
-					GameObject blood = Instantiate(bloods[5],trans.position,Quaternion.identity) as GameObject;
+					GameObject blood = Instantiate(bloods[5],trans.position,Quaternion.identity);
 					blood.transform.parent = go.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0);
 				}else{ 
 					Instantiate(bloods[0],trans.position,Quaternion.identity);
