@@ -241,7 +241,7 @@ public class SpewBlood : MonoBehaviour {
 					for(int i = 0; i<rbodies.Length;i++){ 
 						// The lower half takes on the body's current velocity so it keeps flying
 						// with it instead of dropping dead.
-						rbodies[i].velocity = GetComponent<Rigidbody>().velocity;
+						rbodies[i].velocity = rbody.velocity;
 					}
 					Instantiate(bloods[4],trans.position,Quaternion.identity);
 					GameObject bloodTrail = Instantiate(bloods[5],trans.position,Quaternion.identity);

@@ -140,7 +140,7 @@ public class ToRagdoll : MonoBehaviour {
 			
 			rBodies[i].isKinematic = true;
 		}
-		GetComponent<Animator> ().enabled = true;
+		_anim.enabled = true;
 		
 		
 		rdollTarget.GetComponent<SpewBlood>().ragdolled = false;

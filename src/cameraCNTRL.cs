@@ -193,7 +193,7 @@ public class cameraCNTRL : MonoBehaviour {
 		ragdolled = false;
 		_transform.position = restartPos;
 		_transform.rotation = Quaternion.Euler(startLook);
-		Camera.main.GetComponent<cameraCNTRL>().bomberOn = false;
+		bomberOn = false;
 	}
 	public void NextLoc(){ 
 		// curLoc runs 1 to 3 and maps to posses index curLoc-1; NextLoc and PrevLoc wrap at both
