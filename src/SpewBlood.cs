@@ -32,7 +32,7 @@ public class SpewBlood : MonoBehaviour {
 	private bool norHand = false;
 	private bool nolLeg = false;
 	private bool norLeg = false;
-	[HideInInspector]public enum BodyParts{
+	public enum BodyParts{
 		lHand,
 		rHand,
 		lLeg,
