@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job through the scene of the start, frame by frame, as the player would do it.</summary>
+/// <summary>Each part of play through the scene of the start, frame by frame, as the player would do it.</summary>
 public class GameTests {
 	readonly StringWriter console = new StringWriter();
 	static cameraCNTRL Cam => Player.Camera();
