@@ -45,7 +45,7 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public Vector3 normal, point;
+		public Vector3 normal;
 		public float distance;
 		public Rigidbody rigidbody => collider.GetComponent<Rigidbody>();
 	}
@@ -62,7 +62,7 @@ namespace UnityEngine {
 				float t = along - MathF.Sqrt(r2 - off);
 				if (t < 0 || t >= hitInfo.distance) continue;
 				Vector3 point = ray.origin + ray.direction * t;
-				hitInfo = new RaycastHit { collider = c, distance = t, point = point, normal = (point - c.Center).normalized };
+				hitInfo = new RaycastHit { collider = c, distance = t, normal = (point - c.Center).normalized };
 			}
 			return hitInfo.collider != null;
 		}
